@@ -1,0 +1,21 @@
+namespace GriffinProcesses.Properties
+{
+    using System.CodeDom.Compiler;
+    using System.Configuration;
+    using System.Runtime.CompilerServices;
+
+    [CompilerGenerated]
+    [GeneratedCode("Microsoft.VisualStudio.Editors.SettingsDesigner.SettingsSingleFileGenerator", "11.0.0.0")]
+    internal sealed partial class Settings : ApplicationSettingsBase
+    {
+        private static Settings defaultInstance = ((Settings)(Synchronized(new Settings())));
+
+        public static Settings Default
+        {
+            get
+            {
+                return defaultInstance;
+            }
+        }
+    }
+}
