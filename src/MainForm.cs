@@ -78,11 +78,11 @@ namespace GriffinProcesses
                     string processesName = obj["Name"].ToString(); //Get the name of all processes
                     if (processesName == "java.exe") // If the name equal "java.exe"
                     {
-                        // GetOwner is a WMI method call for each Java process, and its Domain and
-                        // User results are read without a null check.
+                        // GetOwner is a WMI method call for each Java process; where it fails, Domain
+                        // and User are null and read as empty.
                         ManagementBaseObject inPar = obj.InvokeMethod("GetOwner", null, null); // Get Owner
-                        string domain = inPar["Domain"].ToString(); // Get domain
-                        string user = inPar["User"].ToString(); // Get user
+                        string domain = Convert.ToString(inPar["Domain"]); // Get domain
+                        string user = Convert.ToString(inPar["User"]); // Get user
 
                         ProcessInfo info = new ProcessInfo();
                         info.ProcessId = (UInt32)obj["ProcessId"]; // Get process id
@@ -93,9 +93,9 @@ namespace GriffinProcesses
                         // WorkingSetSize is in bytes; 52428800 bytes shows as 51200 KB.
                         info.MemoryUsageKB = (UInt64)obj["WorkingSetSize"] / 1024; // Get working set size in KB
                         info.User = domain + "\\" + user; // Get User Name
-                        // CommandLine is null for processes the caller may not inspect, and
-                        // ToString would then throw; running elevated lets more of them be read.
-                        info.CommandLine = obj["CommandLine"].ToString(); // Get the Command Line
+                        // CommandLine is null for processes the caller may not inspect, and reads as
+                        // empty; running elevated lets more of them be read.
+                        info.CommandLine = Convert.ToString(obj["CommandLine"]); // Get the Command Line
                         string startTime = obj["CreationDate"].ToString(); // Get start time
                         info.StartTime = ManagementDateTimeConverter.ToDateTime(startTime);
 

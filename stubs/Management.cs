@@ -30,17 +30,17 @@ namespace System.Management
 
         /// <summary>
         /// GetOwner, the one method called, gives the machine as Domain and the owner's login as User.
+        /// Where the owner's uid has no login, the lookup fails as GetOwner's does, and both are null.
         /// </summary>
         public ManagementBaseObject InvokeMethod(string methodName, ManagementBaseObject inParameters, object options)
         {
             var result = new ManagementBaseObject();
-            result.Properties["Domain"] = Environment.MachineName;
             result.Properties["User"] = File.ReadLines("/etc/passwd")
                 .Select(line => line.Split(':'))
                 .Where(fields => fields.Length > 2 && fields[2] == this.OwnerUid)
                 .Select(fields => fields[0])
-                .DefaultIfEmpty(this.OwnerUid)
-                .First();
+                .FirstOrDefault();
+            result.Properties["Domain"] = result.Properties["User"] == null ? null : Environment.MachineName;
             return result;
         }
     }
@@ -88,7 +88,9 @@ namespace System.Management
                         obj.Properties["Name"] = File.ReadAllText(dir + "/comm").TrimEnd('\n');
                         obj.Properties["ProcessId"] = pid;
                         obj.Properties["WorkingSetSize"] = rss == null ? 0UL : ulong.Parse(rss.Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries)[1]) * 1024;
-                        obj.Properties["CommandLine"] = cmdLine;
+                        // An ended process that is not yet collected has no command line, and WMI gives
+                        // null for one that it may not read.
+                        obj.Properties["CommandLine"] = cmdLine.Length == 0 ? null : cmdLine;
                         obj.Properties["CreationDate"] = ToDmtfDateTime(bootTime.AddSeconds(startTicks / TicksPerSecond));
                     }
                     else

@@ -85,6 +85,23 @@ namespace GriffinProcesses.Tests
         }
 
         [Fact]
+        public void ListsJavaProcessWithNoOwnerOrCommandLine()
+        {
+            // The java.exe ends at once and its parent leaves it uncollected, so it has no command
+            // line; uid 4242 has no login, so its owner lookup fails.
+            Process parent = Process.Start(new ProcessStartInfo("sh", "-c \"setpriv --reuid=4242 --regid=4242 --clear-groups " + this.Script("java.exe") + " & echo $!; exec sleep 60\"") { UseShellExecute = false, RedirectStandardOutput = true });
+            this.started.Add(parent);
+            string id = parent.StandardOutput.ReadLine();
+            Thread.Sleep(500);
+
+            using (MainForm form = ShowForm())
+            {
+                DataGridViewRow row = Rows(form).Single(r => Cell(r, "ProcessId") == id);
+                Assert.Equal("\\/Application/", Cell(row, "User") + "/" + Cell(row, "ProcessType") + "/" + Cell(row, "AppName"));
+            }
+        }
+
+        [Fact]
         public void CommandLineGivesTypeAndApplication()
         {
             var expected = new Dictionary<Process, string>
@@ -178,16 +195,22 @@ namespace GriffinProcesses.Tests
         /// </summary>
         private Process StartProcess(string fileName, string arguments)
         {
+            string path = this.Script(fileName);
+            // Mono reads a backslash in the arguments as an escape, so each is doubled.
+            Process process = Process.Start(new ProcessStartInfo(path, arguments.Replace(@"\", @"\\")) { UseShellExecute = false, RedirectStandardInput = true });
+            this.started.Add(process);
+            return process;
+        }
+
+        private string Script(string fileName)
+        {
             string path = Path.Combine(this.folder, fileName);
             if (!File.Exists(path))
             {
                 File.WriteAllText(path, "#!/bin/sh\nread line\n");
                 Process.Start("chmod", "+x " + path).WaitForExit();
             }
-            // Mono reads a backslash in the arguments as an escape, so each is doubled.
-            Process process = Process.Start(new ProcessStartInfo(path, arguments.Replace(@"\", @"\\")) { UseShellExecute = false, RedirectStandardInput = true });
-            this.started.Add(process);
-            return process;
+            return path;
         }
     }
 }
