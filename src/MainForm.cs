@@ -62,18 +62,21 @@ namespace GriffinProcesses
             // CPU figures come from a second WMI class keyed by process id, so they are gathered
             // first and joined by id below.
             using (ManagementObjectSearcher searcher = new ManagementObjectSearcher("SELECT * FROM Win32_PerfFormattedData_PerfProc_Process"))
+            using (ManagementObjectCollection results = searcher.Get())
             {
-                foreach (ManagementObject obj in searcher.Get())
+                foreach (ManagementObject obj in results)
                 {
                     // Add data to the dictionary
                     dict[(UInt32)obj["IDProcess"]] = (UInt64)obj["PercentProcessorTime"];
+                    obj.Dispose();
                 }
             }
 
 
             using (ManagementObjectSearcher searcher = new ManagementObjectSearcher("SELECT * FROM Win32_Process"))
+            using (ManagementObjectCollection results = searcher.Get())
             {
-                foreach (ManagementObject obj in searcher.Get())
+                foreach (ManagementObject obj in results)
                 {
                     string processesName = obj["Name"].ToString(); //Get the name of all processes
                     if (processesName == "java.exe") // If the name equal "java.exe"
@@ -83,6 +86,7 @@ namespace GriffinProcesses
                         ManagementBaseObject inPar = obj.InvokeMethod("GetOwner", null, null); // Get Owner
                         string domain = Convert.ToString(inPar["Domain"]); // Get domain
                         string user = Convert.ToString(inPar["User"]); // Get user
+                        inPar.Dispose();
 
                         ProcessInfo info = new ProcessInfo();
                         info.ProcessId = (UInt32)obj["ProcessId"]; // Get process id
@@ -144,6 +148,7 @@ namespace GriffinProcesses
                         info.Zombie = false;
                         processInfoList.Add(info); // Add Info
                     }
+                    obj.Dispose();
                 }
             }
 

@@ -11,13 +11,28 @@ namespace System.Management
     /// <summary>
     /// ManagementBaseObject: a WMI object's properties by name.
     /// </summary>
-    public class ManagementBaseObject
+    public class ManagementBaseObject : IDisposable
     {
         internal readonly Dictionary<string, object> Properties = new Dictionary<string, object>();
 
         public object this[string propertyName]
         {
             get { return this.Properties[propertyName]; }
+        }
+
+        // Read from files, it holds nothing to release.
+        public void Dispose()
+        {
+        }
+    }
+
+    /// <summary>
+    /// ManagementObjectCollection: the objects a query returns.
+    /// </summary>
+    public class ManagementObjectCollection : List<ManagementObject>, IDisposable
+    {
+        public void Dispose()
+        {
         }
     }
 
@@ -60,12 +75,12 @@ namespace System.Management
             this.className = queryString.Substring(queryString.LastIndexOf(' ') + 1);
         }
 
-        public IEnumerable<ManagementObject> Get()
+        public ManagementObjectCollection Get()
         {
             DateTime bootTime = DateTimeOffset.FromUnixTimeSeconds(long.Parse(File.ReadLines("/proc/stat")
                 .First(line => line.StartsWith("btime ")).Substring(6))).LocalDateTime;
             double upTime = double.Parse(File.ReadAllText("/proc/uptime").Split(' ')[0], CultureInfo.InvariantCulture);
-            var result = new List<ManagementObject>();
+            var result = new ManagementObjectCollection();
             foreach (string dir in Directory.GetDirectories("/proc"))
             {
                 uint pid;
