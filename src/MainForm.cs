@@ -56,9 +56,6 @@ namespace GriffinProcesses
             // A dictionary of cpu usages so it can be merged into the processInfoList later
             Dictionary<UInt32, UInt64> dict = new Dictionary<UInt32, UInt64>();
 
-            // Count
-            int count;
-
             // CPU figures come from a second WMI class keyed by process id, so they are gathered
             // first and joined by id below.
             using (ManagementObjectSearcher searcher = new ManagementObjectSearcher("SELECT * FROM Win32_PerfFormattedData_PerfProc_Process"))
@@ -157,11 +154,8 @@ namespace GriffinProcesses
             processInfoList.Sort(); // Sorted by start time - see ProcessInfo.CompareTo()
 
             // Determine if there are any zombie processes
-            // Count
-            count = processInfoList.Count;
-
             // For each process, go through previously eliminated processes to see if that application already appears in the list
-            for (int i = 1; i < count; i++)
+            for (int i = 1; i < processInfoList.Count; i++)
             {
                 // The database, service manager and GUI carry no AppInfo, so matching them by
                 // AppInfo would flag every second instance of them.
