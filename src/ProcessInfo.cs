@@ -3,7 +3,7 @@ namespace GriffinProcesses
     using System;
 
     /// <summary>
-    /// TypeOfProcess .
+    /// ProcessType .
     /// </summary>
     public enum ProcessType
     {
